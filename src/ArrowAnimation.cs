@@ -1,0 +1,41 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Swings the object back and forth forever on an offset of (-10, +10) and (+10, -10).
+/// </summary>
+public class ArrowAnimation : MonoBehaviour
+{
+    private Vector3 initPositon;
+    void Start()
+    {
+        // World position is stored but the targets are used as local positions; they match only
+        // when the parent sits at the origin.
+        initPositon = transform.position;
+        MoveUp();
+    }
+
+    void Update()
+    {
+
+    }
+
+    void MoveUp()
+    {
+        // Each finished tween starts the opposite one, so the loop never stops on its own.
+        Tween tween = transform.DOLocalMove(new Vector3(initPositon.x - 10, initPositon.y + 10, 0), 1);
+        tween.OnComplete<Tween>(() =>
+        {
+            MoveDown();
+        });
+    }
+
+    void MoveDown()
+    {
+        Tween tween = transform.DOLocalMove(new Vector3(initPositon.x + 10, initPositon.y - 10, 0), 1);
+        tween.OnComplete<Tween>(() =>
+        {
+            MoveUp();
+        });
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that reacts when it is touched.
+/// </summary>
+public interface IContactable
+{
+    void Contact();
+}

@@ -1,0 +1,89 @@
+using UnityEngine;
+
+/// <summary>
+/// 辅助绘制物体，仅在Scene视图显示，方便设计
+/// </summary>
+public class ProjectileGizmo : MonoBehaviour
+{
+	private BoxCollider2D boxCollider2D;
+
+    private CircleCollider2D circleCollider2D;
+
+	private bool isBoxCollider;
+
+	// 缓存碰撞盒的长宽和偏移量
+    private Vector2 size; 
+
+    private Vector2 offset;
+
+	// 缓存碰撞盒起始点
+    private Vector3 beginPoint;
+
+	// 缓存碰撞盒终点
+    private Vector3 endPoint;
+ 
+	// 指定未选中时的颜色
+	public Color m_Color = Color.green;  
+ 
+	void OnEnable()
+	{
+        if (transform.HasComponent<BoxCollider2D>())
+        {
+            boxCollider2D = GetComponent<BoxCollider2D>();
+            isBoxCollider = true;
+        }
+        else if (transform.HasComponent<CircleCollider2D>())
+        {
+            circleCollider2D = GetComponent<CircleCollider2D>();
+            isBoxCollider = false;
+        }
+	}
+
+	void OnDrawGizmos()  // 绘制组件，实现显示
+	{
+		// Saves the Gizmos matrix and color, which are restored at the end so other gizmos are not
+		// affected.
+		Matrix4x4 temp = Gizmos.matrix;
+
+        // Offset and size are in local space, and this matrix moves them to the object's world
+        // pose including scale.
+        Gizmos.matrix = transform.localToWorldMatrix;
+
+        Color temp2 = Gizmos.color;
+
+        Gizmos.color = m_Color;
+
+        // With no box or circle collider found in OnEnable, the circle branch runs against a null
+        // reference.
+        if (isBoxCollider)
+        {
+            size = boxCollider2D.size;
+            offset = boxCollider2D.offset;
+
+            // 绘制四条线，即绘制出物体的编辑范围
+            beginPoint = new Vector3(offset.x - size.x / 2f, offset.y - size.y / 2f, 0f);
+            endPoint = new Vector3(offset.x + size.x / 2f, offset.y - size.y / 2f, 0f);
+            Gizmos.DrawLine(beginPoint, endPoint);
+            beginPoint = new Vector3(offset.x + size.x / 2f, offset.y - size.y / 2f, 0f);
+            endPoint = new Vector3(offset.x + size.x / 2f,  offset.y + size.y / 2f, 0f);
+            Gizmos.DrawLine (beginPoint, endPoint);
+            beginPoint = new Vector3(offset.x + size.x / 2f, offset.y + size.y / 2f, 0f);
+            endPoint = new Vector3 (offset.x - size.x / 2f, offset.y + size.y / 2f, 0f);
+            Gizmos.DrawLine (beginPoint, endPoint);
+            beginPoint = new Vector3(offset.x - size.x / 2f, offset.y + size.y / 2f, 0f);
+            endPoint = new Vector3(offset.x - size.x / 2f, offset.y - size.y / 2f, 0f);
+            Gizmos.DrawLine (beginPoint, endPoint);
+        }
+        else
+        {
+            offset = circleCollider2D.offset;
+
+            // DrawSphere is filled, unlike the box outline, and is scaled by the transform matrix.
+            Gizmos.DrawSphere(offset, circleCollider2D.radius);
+        }
+
+        Gizmos.color = temp2;
+
+        Gizmos.matrix = temp;
+	}
+}
