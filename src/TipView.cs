@@ -53,10 +53,8 @@ public class TipView : BaseView
     private void GetFree()
     {
         AudioManager.Instance.PlayTone("click");
-        // AdsFinished is also called straight after the request, so the stage unlocks and the tip
-        // closes even if the ad callback never arrives.
+        // Only the ad's reward callback unlocks the stage and closes the tip.
         PluginManager.Instance.ShowRewardAds(AdsFinished);
-        AdsFinished();
     }
 
     private void GetExit()

@@ -199,9 +199,8 @@ namespace ZendaRa.StrategyGameKit
 
                 CharacterHurtBox characterHurtBox = gameObject.GetComponent<CharacterHurtBox>();
 
-                // For Enemy targets, a hurt box that belongs to any character other than the
-                // shooter is skipped by this test.
-                if (projectileData.targetType == TargetType.Enemy && characterHurtBox != null && characterHurtBox.Character != character)
+                // For Enemy targets, the shooter's own hurt box is skipped.
+                if (projectileData.targetType == TargetType.Enemy && characterHurtBox != null && characterHurtBox.Character == character)
                 {
                     continue;
                 }

@@ -1,0 +1,11 @@
+using System;
+
+public class EnterBranchStageEventArgs : EventArgs
+{
+    public string BranchStageId;
+
+    public EnterBranchStageEventArgs(string branchStageId)
+    {
+        BranchStageId = branchStageId;
+    }
+}

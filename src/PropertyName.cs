@@ -1,0 +1,11 @@
+using System;
+
+public class PropertyName : EventArgs
+{
+    public string Name;
+
+    public PropertyName(string name)
+    {
+        Name = name;
+    }
+}
