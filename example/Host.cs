@@ -31,27 +31,25 @@ public static class Host
     }
 
     /// <summary>A fresh engine with the scene loaded and its first frame played.</summary>
-    public static void Start(string scene = "HomeScene")
+    public static string Start(string scene = "HomeScene")
     {
         Reset();
-        Load(scene);
+        return Load(scene);
     }
 
     public static void Reset() => PlayerLoop.Clear();
 
-    public static void Load(string scene)
+    /// <summary>Loads a scene as Unity does and plays its first frame; returns what that printed.</summary>
+    public static string Load(string scene) => Printed(() =>
     {
         SceneManager.LoadScene(scene);
         PlayerLoop.Step();
         PlayerLoop.Step();
-    }
+    });
 
     /// <summary>Runs one typed command and returns what it printed.</summary>
-    public static string Do(string command)
+    public static string Do(string command) => Printed(() =>
     {
-        TextWriter console = PlayerLoop.Output;
-        var printed = new StringWriter();
-        PlayerLoop.Output = printed;
         try
         {
             Run(command.Split(' ', StringSplitOptions.RemoveEmptyEntries));
@@ -59,6 +57,18 @@ public static class Host
         catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
         {
             Debug.Log("bad command: " + command);
+        }
+    });
+
+    /// <summary>Runs act and returns the lines it printed; they go to the console too.</summary>
+    public static string Printed(Action act)
+    {
+        TextWriter console = PlayerLoop.Output;
+        var printed = new StringWriter();
+        PlayerLoop.Output = printed;
+        try
+        {
+            act();
         }
         finally
         {
@@ -122,7 +132,7 @@ public static class Host
     private static void Build(string scene)
     {
         Debug.Log("scene " + scene);
-        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        GameObject camera = new GameObject("Main Camera");
         camera.transform.position = new Vector3(0, 0, -10);
         camera.AddComponent<Camera>();
         GameObject canvas = new GameObject("Canvas");

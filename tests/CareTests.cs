@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,21 +12,12 @@ public class CareTests
     // Loads GameScene straight for a stage that is the furthest open one and records the tool events.
     string Load(int stage)
     {
-        Host.Reset();
-        GameData data = GameData.Instance;
-        data.dataUnion.currentEnterProcess = stage;
-        data.profileData.Stage = stage.ToString();
-        data.dataUnion.currentProcess = data.stageDataList.FindIndex(s => s.id == stage.ToString()) + 1;
+        string printed = Stages.Load(stage, "GameScene");
         foreach (string name in new[] { "PropertyEnter", "PropertyExit", "PropertyAnimationOver", "ShowBpiMonitor", "ExitGame" })
         {
             XJEventManager.Instance.AddListener(name, (s, a) => events.Add(name + (a is PropertyName p ? " " + p.Name : "")));
         }
-        TextWriter console = PlayerLoop.Output;
-        var printed = new StringWriter();
-        PlayerLoop.Output = printed;
-        Host.Load("GameScene");
-        PlayerLoop.Output = console;
-        return printed.ToString();
+        return printed;
     }
 
     static string Touch(string phase, Vector3 world)

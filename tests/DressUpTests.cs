@@ -1,4 +1,3 @@
-using System.IO;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -7,21 +6,7 @@ using Xunit;
 
 public class DressUpTests
 {
-    // Loads ChangeScene straight for a stage that is the furthest open one; returns what the load printed.
-    static string Load(int stage)
-    {
-        Host.Reset();
-        GameData data = GameData.Instance;
-        data.dataUnion.currentEnterProcess = stage;
-        data.profileData.Stage = stage.ToString();
-        data.dataUnion.currentProcess = data.stageDataList.FindIndex(s => s.id == stage.ToString()) + 1;
-        TextWriter console = PlayerLoop.Output;
-        var printed = new StringWriter();
-        PlayerLoop.Output = printed;
-        Host.Load("ChangeScene");
-        PlayerLoop.Output = console;
-        return printed.ToString();
-    }
+    static string Load(int stage) => Stages.Load(stage, "ChangeScene");
 
     static Attachment Worn(string slot) =>
         GameObject.Find("huanzhuang").GetComponent<SkeletonAnimation>().skeleton.FindSlot(slot).Attachment;

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Spine.Unity;
 using Spine.Unity.Modules;
@@ -29,15 +27,6 @@ public class KitTests
     static void Fire(ProjectileData data, Character from, Vector3 at) => Projectile.CreateProjectile(data, from, at, Vector3.right * 10, 1);
 
     static Character Fighter(string name) => GameObject.Find(name).GetComponent<Character>();
-
-    static string Printed(Action act)
-    {
-        TextWriter console = PlayerLoop.Output;
-        var printed = new StringWriter();
-        PlayerLoop.Output = printed;
-        try { act(); } finally { PlayerLoop.Output = console; }
-        return printed.ToString();
-    }
 
     [Fact]
     public void KnockUpRisesToBlastHeightDriftsAndLands()
@@ -99,7 +88,7 @@ public class KitTests
     public void ShotHitsTheOpponentWithItsDamageBoxes()
     {
         Character hero = Fresh(-4, 2), enemy = Fighter("F1");
-        string tone = Printed(() => Fire(Shot(), hero, new Vector3(-5, -1.5f, 0)));
+        string tone = Host.Printed(() => Fire(Shot(), hero, new Vector3(-5, -1.5f, 0)));
         Transform shot = UnityEngine.Object.FindObjectOfType<KitShot>().transform;
         Assert.Equal("tone shot", tone.Trim());
         Assert.Equal(new Vector3(-4, -1, 0), shot.position); // base + offset, inside the shooter's own hurt box
@@ -143,7 +132,7 @@ public class KitTests
         Assert.False(UnityEngine.Object.FindObjectOfType<KitShot>().enabled);
 
         Fire(Shot(), hero, new Vector3(10, 5, 0));
-        Assert.Contains("clear", Printed(() => PlayerLoop.Run(0.5f)));
+        Assert.Contains("clear", Host.Printed(() => PlayerLoop.Run(0.5f)));
         Assert.Single(UnityEngine.Object.FindObjectsOfType<KitShot>());
     }
 
@@ -173,7 +162,7 @@ public class KitTests
         var go = new GameObject("Input");
         go.AddComponent<LeftRightButtonInput>();
         go.AddComponent<global::Test>();
-        string Frame(params KeyCode[] keys) => Printed(() =>
+        string Frame(params KeyCode[] keys) => Host.Printed(() =>
         {
             foreach (KeyCode k in keys) Input.PressKey(k);
             PlayerLoop.Step();

@@ -10,14 +10,6 @@ public class MenuTests
         return GameObject.Find(path).GetComponent<Image>().color.r;
     }
 
-    static void HomeAt(string stage, int process)
-    {
-        Host.Reset();
-        GameData.Instance.profileData.Stage = stage;
-        GameData.Instance.dataUnion.currentProcess = process;
-        Host.Load("HomeScene");
-    }
-
     [Fact]
     public void StartShowsHomeWithOnlyChapter1Open()
     {
@@ -45,7 +37,7 @@ public class MenuTests
     [Fact]
     public void OpenStageShowsGuideAndLampTransition()
     {
-        HomeAt("102", 2);
+        Stages.Load(102, "HomeScene");
         Host.Do("click Canvas/HomeScene/Chapter1");
         Host.Do("click Canvas/StageSelect/Stage1");
         GameObject guide = GameObject.Find("Canvas/FightSceneView");
@@ -62,7 +54,7 @@ public class MenuTests
     [Fact]
     public void VideoStageOpensTipAndRewardUnlocksIt()
     {
-        HomeAt("103", 3);
+        Stages.Load(103, "HomeScene");
         Host.Do("click Canvas/HomeScene/Chapter1");
         Host.Do("click Canvas/StageSelect/Stage3");
         Assert.Equal(LTLocalization.GetText("108"), GameObject.Find("Canvas/TipView/Image/Text").GetComponent<Text>().text);
@@ -81,12 +73,7 @@ public class MenuTests
     [Fact]
     public void EndViewOpensNextStageAndReturnsToStageList()
     {
-        Host.Reset();
-        GameData.Instance.profileData.Stage = "104";
-        GameData.Instance.dataUnion.currentProcess = 4;
-        GameData.Instance.dataUnion.currentEnterChapter = 1;
-        GameData.Instance.dataUnion.currentEnterProcess = 104;
-        Host.Load("GameScene");
+        Stages.Load(104, "GameScene");
         ContextManager.Instance.Push(new EndViewContext());
         Assert.Equal(LTLocalization.GetText("106"), GameObject.Find("Canvas/EndView/ContentText").GetComponent<Text>().text);
         Host.Do("click Canvas/EndView/EndBtn");
@@ -98,8 +85,7 @@ public class MenuTests
     [Fact]
     public void Finishing105OpensChapter2()
     {
-        HomeAt("105", 5);
-        GameData.Instance.dataUnion.currentEnterProcess = 105;
+        Stages.Load(105, "HomeScene");
         ContextManager.Instance.Push(new EndViewContext());
         Host.Do("click Canvas/EndView/EndBtn");
         Host.Do("wait 0.1");
@@ -111,7 +97,7 @@ public class MenuTests
     [Fact]
     public void StagesOpenUpToTheFurthest()
     {
-        HomeAt("203", 8);
+        Stages.Load(203, "HomeScene");
         Host.Do("click Canvas/HomeScene/Chapter2");
         Assert.Equal(1f, Shade("Canvas/StageSelect/Stage3"));
         Assert.Equal(0.3f, Shade("Canvas/StageSelect/Stage4"));

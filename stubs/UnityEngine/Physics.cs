@@ -46,24 +46,18 @@ namespace UnityEngine
     {
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public Vector2 velocity;
-        public float gravityScale = 1, mass = 1, angularVelocity;
+        public float gravityScale = 1;
 
-        public void AddForce(Vector2 force) { if (bodyType == RigidbodyType2D.Dynamic) velocity += force / mass * Time.deltaTime; }
+        /// <summary>A unit mass: the force changes the velocity over one frame.</summary>
+        public void AddForce(Vector2 force) { if (bodyType == RigidbodyType2D.Dynamic) velocity += force * Time.deltaTime; }
 
-        public void AddForceAtPosition(Vector2 force, Vector2 position)
-        {
-            AddForce(force);
-            Vector2 arm = position - (Vector2)transform.position;
-            if (bodyType == RigidbodyType2D.Dynamic) angularVelocity += (arm.x * force.y - arm.y * force.x) / mass * Time.deltaTime * Mathf.Rad2Deg;
-        }
+        /// <summary>No rotation in the stand-in: the force moves the body as AddForce does.</summary>
+        public void AddForceAtPosition(Vector2 force, Vector2 position) => AddForce(force);
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public static class LayerMask
@@ -117,7 +111,7 @@ namespace UnityEngine
                 {
                     Vector2 at = origin + direction.normalized * d;
                     if (!Overlap(c, at, half, radius)) continue;
-                    results[count++] = new RaycastHit2D { collider = c, point = at, distance = d };
+                    results[count++] = new RaycastHit2D { collider = c };
                     break;
                 }
             return count;
@@ -151,7 +145,6 @@ namespace UnityEngine
                 if (body.bodyType != RigidbodyType2D.Dynamic) continue;
                 body.velocity += gravity * body.gravityScale * dt;
                 body.transform.position += (Vector3)(body.velocity * dt);
-                body.transform.rotation = Quaternion.Euler(0, 0, body.angularVelocity * dt) * body.transform.rotation;
             }
             List<Collider2D> all = Colliders(-1).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();

@@ -232,7 +232,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => PlayerLoop.Output.WriteLine(message);
-        public static void LogWarning(object message) => PlayerLoop.Output.WriteLine("Warning: " + message);
         public static void LogError(object message) => PlayerLoop.Output.WriteLine("Error: " + message);
     }
 
@@ -243,11 +242,11 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended, Canceled }
 
     public enum KeyCode
     {
-        None = 0, Return = 13, Escape = 27, Space = 32,
+        None = 0,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow
     }

@@ -13,9 +13,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public int sortingOrder;
-        public Material material;
     }
 
     public class SpriteRenderer : Renderer
@@ -29,7 +27,6 @@ namespace UnityEngine
     /// <summary>Orthographic: the screen's height shows 2 x orthographicSize world units around the camera.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5, farClipPlane = 1000;
 
         public static Camera main => FindObjectOfType<Camera>();
@@ -88,8 +85,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
         {

@@ -206,7 +206,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject source, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var go = new GameObject(source.name, true) { active = source.active, layer = source.layer, tag = source.tag };
+            var go = new GameObject(source.name, true) { active = source.active, layer = source.layer };
             map[source] = go;
             foreach (Component c in source.components.Where(c => !c.destroyed))
             {
@@ -227,12 +227,12 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly && Serializable(f.FieldType))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && Serializable(f.FieldType))
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
         private static bool Serializable(Type type) =>
-            type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || type.IsSerializable && !(type.Namespace ?? "").StartsWith("System")
+            type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System")
             || (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) && Serializable(type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0]);
 
         private static object CopyValue(object value, Dictionary<object, object> map)
