@@ -27,6 +27,7 @@ public class MenuTests
     {
         Host.Start();
         Assert.Contains("tone check", Host.Do("click Canvas/HomeScene/Chapter1"));
+        Assert.Contains("does not take clicks", Host.Do("click Canvas/HomeScene/Chapter1"));
         Assert.Equal(1f, Shade("Canvas/StageSelect/Stage1"));
         for (int i = 2; i <= 5; i++)
         {

@@ -176,13 +176,18 @@ namespace UnityEngine
             Type item = type.IsArray ? type.GetElementType() : type.IsGenericType ? type.GetGenericArguments()[0] : null;
             if (item != null && type != typeof(string))
             {
-                object[] items = value.Split(',').Select(s => Convert(s, item, prefabRoot)).ToArray();
-                IList list = type.IsArray ? Array.CreateInstance(item, items.Length) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < items.Length; i++)
-                    if (type.IsArray) list[i] = items[i]; else list.Add(items[i]);
-                return list;
+                return List(type, item, value.Split(',').Select(s => Convert(s, item, prefabRoot)).ToArray());
             }
             return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>An array or List of the given items.</summary>
+        internal static IList List(Type type, Type item, object[] items)
+        {
+            IList list = type.IsArray ? Array.CreateInstance(item, items.Length) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < items.Length; i++)
+                if (type.IsArray) list[i] = items[i]; else list.Add(items[i]);
+            return list;
         }
 
         /// <summary>Copies a tree with its components' serialized fields; references inside it point at the copies.</summary>
@@ -243,10 +248,8 @@ namespace UnityEngine
                 case string _: return value;
                 case Object o: return map.TryGetValue(o, out object mapped) ? mapped : o;
                 case IList list when value.GetType().IsArray || value.GetType().IsGenericType:
-                    IList copy = value is Array a ? Array.CreateInstance(a.GetType().GetElementType(), a.Length) : (IList)Activator.CreateInstance(value.GetType());
-                    for (int i = 0; i < list.Count; i++)
-                        if (copy is Array) copy[i] = CopyValue(list[i], map); else copy.Add(CopyValue(list[i], map));
-                    return copy;
+                    Type type = value.GetType();
+                    return List(type, type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0], list.Cast<object>().Select(v => CopyValue(v, map)).ToArray());
             }
             if (value.GetType().IsValueType) return value;
             object clone = Activator.CreateInstance(value.GetType(), true);
@@ -327,11 +330,7 @@ namespace UnityEngine
             if (e.ValueKind == JsonValueKind.Array)
             {
                 Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                object[] items = e.EnumerateArray().Select(x => Read(x, item)).ToArray();
-                IList list = type.IsArray ? Array.CreateInstance(item, items.Length) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < items.Length; i++)
-                    if (type.IsArray) list[i] = items[i]; else list.Add(items[i]);
-                return list;
+                return Prefabs.List(type, item, e.EnumerateArray().Select(x => Read(x, item)).ToArray());
             }
             object obj = Activator.CreateInstance(type, true);
             foreach (JsonProperty p in e.EnumerateObject())
