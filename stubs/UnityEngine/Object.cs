@@ -39,19 +39,16 @@ namespace UnityEngine
             go.transform.root.gameObject.keep = true;
         }
 
-        public static Object Instantiate(Object original) => Instantiate(original, null);
-
-        public static Object Instantiate(Object original, Transform parent)
+        public static Object Instantiate(Object original)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
-            GameObject copy = Prefabs.Clone(source, parent);
+            GameObject copy = Prefabs.Clone(source);
             if (original is Component c)
                 return copy.components[source.components.IndexOf(c)];
             return copy;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
@@ -188,8 +185,7 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var c = new Coroutine { owner = this };
-            c.stack.Push(routine);
+            var c = new Coroutine { owner = this, routine = routine };
             PlayerLoop.Resume(c);
             if (!c.done) PlayerLoop.coroutines.Add(c);
             return c;
@@ -204,9 +200,8 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal float resumeAt;
-        internal Coroutine waitFor;
         internal bool done;
     }
 
@@ -248,8 +243,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Matrix4x4 localToWorldMatrix =>
             parentTransform == null ? Matrix4x4.TRS(localPos, localRot, localScl) : parentTransform.localToWorldMatrix * Matrix4x4.TRS(localPos, localRot, localScl);

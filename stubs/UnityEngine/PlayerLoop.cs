@@ -62,7 +62,7 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToList())
             {
                 if (c.done || c.owner == null || !c.owner.gameObject.activeInHierarchy) c.done = true;
-                else if (Time.time >= c.resumeAt - 1e-4f && (c.waitFor == null || c.waitFor.done)) Resume(c);
+                else if (Time.time >= c.resumeAt - 1e-4f) Resume(c);
             }
             coroutines.RemoveAll(c => c.done);
             DG.Tweening.DOTween.Step(FrameTime);
@@ -90,44 +90,19 @@ namespace UnityEngine
             SceneManager.Builder?.Invoke(activeScene);
         }
 
+        /// <summary>Runs the coroutine to its next yield: a WaitForSeconds, or anything else for one frame.</summary>
         internal static void Resume(Coroutine c)
         {
-            c.waitFor = null;
-            while (c.stack.Count > 0)
+            try
             {
-                IEnumerator e = c.stack.Peek();
-                bool more;
-                try
-                {
-                    more = e.MoveNext();
-                }
-                catch (Exception ex)
-                {
-                    Report(ex);
-                    more = false;
-                }
-                if (!more)
-                {
-                    c.stack.Pop();
-                    continue;
-                }
-                switch (e.Current)
-                {
-                    case IEnumerator nested:
-                        c.stack.Push(nested);
-                        continue;
-                    case WaitForSeconds wait:
-                        c.resumeAt = Time.time + wait.seconds;
-                        return;
-                    case Coroutine other:
-                        c.waitFor = other;
-                        return;
-                    default:
-                        c.resumeAt = Time.time + FrameTime;
-                        return;
-                }
+                c.done = !c.routine.MoveNext();
             }
-            c.done = true;
+            catch (Exception ex)
+            {
+                Report(ex);
+                c.done = true;
+            }
+            if (!c.done) c.resumeAt = Time.time + (c.routine.Current is WaitForSeconds wait ? wait.seconds : FrameTime);
         }
 
         internal static MethodInfo Method(Type type, string name)

@@ -191,7 +191,7 @@ namespace UnityEngine
         }
 
         /// <summary>Copies a tree with its components' serialized fields; references inside it point at the copies.</summary>
-        internal static GameObject Clone(GameObject source, Transform parent)
+        internal static GameObject Clone(GameObject source)
         {
             var map = new Dictionary<object, object>();
             var pairs = new List<KeyValuePair<Component, Component>>();
@@ -204,7 +204,6 @@ namespace UnityEngine
                 PlayerLoop.live.Add(g);
             }
             copy.active = false;
-            if (parent != null) copy.transform.SetParent(parent, false);
             copy.SetActive(source.active);
             return copy;
         }
