@@ -147,12 +147,13 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
             List<Collider2D> all = Colliders(-1).ToList();
+            List<Rigidbody2D> bodies = all.Select(c => c.attachedRigidbody).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider2D a = all[i], b = all[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
                     if (!(a.isTrigger || b.isTrigger) || ra == null && rb == null || ra == rb || !Overlap(a, b)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
