@@ -55,7 +55,7 @@ namespace UnityEngine
 
         /// <summary>
         /// One object a line, two spaces of indent per depth; a line starting with '+' is a component of the
-        /// object one level up: "+Type field=value ...". Object lines: "Name pos=x,y scale=x,y,z rot=deg active=false layer=Name".
+        /// object one level up: "+Type field=value ...". Object lines: "Name pos=x,y active=false layer=Name".
         /// </summary>
         internal static GameObject Parse(string name, string[] lines)
         {
@@ -89,8 +89,6 @@ namespace UnityEngine
                     switch (key)
                     {
                         case "pos": go.transform.localPosition = (Vector3)Convert(value, typeof(Vector3), null); break;
-                        case "scale": go.transform.localScale = (Vector3)Convert(value, typeof(Vector3), null); break;
-                        case "rot": go.transform.localRotation = Quaternion.Euler(0, 0, float.Parse(value)); break;
                         case "active": go.active = bool.Parse(value); break;
                         case "layer": go.layer = LayerMask.NameToLayer(value); break;
                     }
