@@ -9,9 +9,8 @@ public class ArrowAnimation : MonoBehaviour
     private Vector3 initPositon;
     void Start()
     {
-        // World position is stored but the targets are used as local positions; they match only
-        // when the parent sits at the origin.
-        initPositon = transform.position;
+        // The targets are local positions, so the start is stored as one too.
+        initPositon = transform.localPosition;
         MoveUp();
     }
 

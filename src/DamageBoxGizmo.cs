@@ -41,6 +41,12 @@ public class DamageBoxGizmo : MonoBehaviour
 
     void OnDrawGizmos()
     {
+        // OnEnable does not run in edit mode, so the collider is looked up here when none is cached.
+        if (boxCollider2D == null && circleCollider2D == null)
+        {
+            OnEnable();
+        }
+
         // Saves the current Gizmos matrix and color so they can be restored at the end. Otherwise
         // every gizmo drawn after this one would take on this transform and color.
         Matrix4x4 temp = Gizmos.matrix;
@@ -53,8 +59,7 @@ public class DamageBoxGizmo : MonoBehaviour
 
         Gizmos.color = m_Color;
 
-        // If OnEnable found neither collider, isBoxCollider is false and circleCollider2D stays
-        // null, so the circle branch runs with no collider.
+        // With neither collider found, nothing is drawn.
         if (isBoxCollider)
         {
             size = boxCollider2D.size;
@@ -77,7 +82,7 @@ public class DamageBoxGizmo : MonoBehaviour
             endPoint = new Vector3(offset.x - size.x / 2f, offset.y - size.y / 2f, 0f);
             Gizmos.DrawLine(beginPoint, endPoint);
         }
-        else
+        else if (circleCollider2D != null)
         {
             offset = circleCollider2D.offset;
 

@@ -41,6 +41,12 @@ public class ProjectileGizmo : MonoBehaviour
 
 	void OnDrawGizmos()  // 绘制组件，实现显示
 	{
+        // OnEnable does not run in edit mode, so the collider is looked up here when none is cached.
+        if (boxCollider2D == null && circleCollider2D == null)
+        {
+            OnEnable();
+        }
+
 		// Saves the Gizmos matrix and color, which are restored at the end so other gizmos are not
 		// affected.
 		Matrix4x4 temp = Gizmos.matrix;
@@ -53,8 +59,7 @@ public class ProjectileGizmo : MonoBehaviour
 
         Gizmos.color = m_Color;
 
-        // With no box or circle collider found in OnEnable, the circle branch runs against a null
-        // reference.
+        // With neither collider found, nothing is drawn.
         if (isBoxCollider)
         {
             size = boxCollider2D.size;
@@ -74,7 +79,7 @@ public class ProjectileGizmo : MonoBehaviour
             endPoint = new Vector3(offset.x - size.x / 2f, offset.y - size.y / 2f, 0f);
             Gizmos.DrawLine (beginPoint, endPoint);
         }
-        else
+        else if (circleCollider2D != null)
         {
             offset = circleCollider2D.offset;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Spine.Unity;
 using Spine;
@@ -140,7 +141,7 @@ public class Property : Trigger
                 contactAnimationNameList.Add(propertyName + "_ContactAnimation1");
                 // For Duration, animationParameter must parse as a float of seconds; a bad string
                 // throws FormatException here.
-                animationTime = float.Parse(animationParameter);
+                animationTime = float.Parse(animationParameter, CultureInfo.InvariantCulture);
                 break;
             case ContactAnimationType.Repeat:
                 // Repeat names run from 0, e.g. parameter "3" gives _ContactAnimation0 to
@@ -227,7 +228,7 @@ public class Property : Trigger
         targetObject.AddComponent<Rigidbody2D>();
         targetObject.AddComponent<CharacterTriggerBox>();
         targetObject.GetComponent<BoxCollider2D>().isTrigger = true;
-        targetObject.GetComponent<BoxCollider2D>().size = new Vector2(float.Parse(targetArea.Split('|')[0]), float.Parse(targetArea.Split('|')[1]));
+        targetObject.GetComponent<BoxCollider2D>().size = new Vector2(float.Parse(targetArea.Split('|')[0], CultureInfo.InvariantCulture), float.Parse(targetArea.Split('|')[1], CultureInfo.InvariantCulture));
         targetObject.GetComponent<Rigidbody2D>().gravityScale= 0;
         // If the object name matches no case, GetTargetTransform returns the last cached
         // transform, or null on first use.

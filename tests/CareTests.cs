@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -62,6 +63,8 @@ public class CareTests
     [Fact]
     public void ToolsAreUsedInOrder()
     {
+        // A device locale with a comma decimal separator reads the tables' "1.5" target sizes as they are.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Load(101);
         Vector3 part = Part(c => c.LinkagePoint);
         Drag("Thermometer", part);

@@ -103,6 +103,23 @@ public class KitTests
     }
 
     [Fact]
+    public void ShotLastsDistanceOverSpeedAndForgetsItsTargetsWhenReused()
+    {
+        Character hero = Fresh(-4, 0), enemy = Fighter("F1");
+        ProjectileData data = Shot("hit", PassThroughType.DamagePass, 3);
+        data.distance = 10;
+        Fire(data, hero, new Vector3(-4, -1.5f, 0));
+        Transform shot = UnityEngine.Object.FindObjectOfType<KitShot>().transform;
+        PlayerLoop.Run(1.1f);
+        Assert.False(shot.gameObject.activeSelf);            // back in the pool after 10 / 10 s
+        Assert.Equal(70, enemy.Blood);
+        Fire(data, hero, new Vector3(-4, -1.5f, 0));
+        Assert.True(shot.gameObject.activeSelf);
+        PlayerLoop.Run(1);
+        Assert.Equal(40, enemy.Blood);
+    }
+
+    [Fact]
     public void ShotOffsetTurnsTowardTheShot()
     {
         Character hero = Fresh(-4);
@@ -183,9 +200,14 @@ public class KitTests
         box.AddComponent<BoxCollider2D>().size = new Vector2(2, 4);
         box.AddComponent<DamageBoxGizmo>();
         UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/Projectile/Shot")).transform.position = new Vector3(-3, 0, 0);
-        PlayerLoop.DrawGizmos();
+        // One whose collider came after OnEnable, as in edit mode, and one with no collider.
+        var late = new GameObject("Late");
+        late.AddComponent<ProjectileGizmo>();
+        late.AddComponent<BoxCollider2D>();
+        new GameObject("Bare").AddComponent<DamageBoxGizmo>();
+        Assert.Equal("", Host.Printed(PlayerLoop.DrawGizmos));
         var lines = Gizmos.Drawn.Where(s => s.kind == "line").ToList();
-        Assert.Equal(4, lines.Count);
+        Assert.Equal(8, lines.Count);
         Assert.Contains(lines, l => l.from == new Vector3(1, -1, 0) && l.to == new Vector3(3, -1, 0));
         Assert.Contains(lines, l => l.from == new Vector3(3, 3, 0) && l.to == new Vector3(1, 3, 0));
         Assert.Single(Gizmos.Drawn, s => s.kind == "sphere" && s.from == new Vector3(-3, 0, 0) && s.radius == 0.25f);

@@ -48,6 +48,9 @@ public class MenuTests
         Assert.Null(GameObject.Find("Canvas/FightSceneView"));
         Host.Do("click Canvas/StageSelect/Stage2");
         Host.Do("click Canvas/FightSceneView/TipBtn/NextButton");
+        Transform arrow = GameObject.Find("Canvas/TransitionView/Arrow").transform;
+        Host.Do("wait 1.5");
+        Assert.InRange((arrow.localPosition - new Vector3(150, 100, 0)).magnitude, 0, 15); // swings where it stands
         Host.Do("click Canvas/TransitionView/LampImg/LampBtn");
         Assert.Contains("scene GameScene", Host.Do("wait 1.6"));
     }

@@ -103,7 +103,7 @@ namespace ZendaRa.StrategyGameKit
             this.character = parent;
             this.projectileData = projectileData;
             // The travel time implied by range and speed, for example 10 units at 5 units per
-            // second gives 2. It is stored here, but the return timer below is fixed at 2 seconds.
+            // second gives 2. The shot goes back to the pool after it.
             duration = projectileData.distance / projectileData.speed;
             // The body type is switched to Static and then to Dynamic before the new velocity is
             // set.
@@ -120,6 +120,7 @@ namespace ZendaRa.StrategyGameKit
             {
                 targetHashSet = new HashSet<int>();
             }
+            targetHashSet.Clear();
             rgdbody2D.bodyType = RigidbodyType2D.Dynamic;
             rgdbody2D.velocity = shootVector;
             raycastHit2DArray = new RaycastHit2D[MAX_HIT];
@@ -131,8 +132,8 @@ namespace ZendaRa.StrategyGameKit
             // 出生音效
             AudioManager.Instance.PlayTone(projectileData.toneName);
 
-            // Returns the shot to the pool after 2 seconds whether or not it has hit anything.
-            StartCoroutine(DestroySelf(2));
+            // Returns the shot to the pool after its duration whether or not it has hit anything.
+            StartCoroutine(DestroySelf(duration));
         }
 
         IEnumerator DestroySelf(float time)
@@ -217,7 +218,7 @@ namespace ZendaRa.StrategyGameKit
 
                 instanceId = characterHurtBox.Character.GetInstanceID();
 
-                // Each character is counted only once. The set is cleared only when a shot
+                // Each character is counted only once. The set is cleared when a shot starts or
                 // finishes, so a target cannot be hit twice by the same pass.
                 if (targetHashSet.Contains(instanceId))
                 {
