@@ -79,6 +79,8 @@ public class GameSceneView : BaseView
     private void OnEnd(object sender, EventArgs args)
     {
         
+        // A stage ends once: later "EndGame" posts push no second end view.
+        XJEventManager.Instance.RemoveListener("EndGame", OnEnd);
         // Unlocks only when the stage just played is the furthest unlocked one and it is not
         // "305"; replaying an earlier stage unlocks nothing.
         if(GameData.Instance.dataUnion.currentEnterProcess == int.Parse(GameData.Instance.profileData.Stage) && GameData.Instance.profileData.Stage != "305")

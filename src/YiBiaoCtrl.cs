@@ -34,25 +34,29 @@ public class YiBiaoCtrl : MonoBehaviour
         pro = args as PropertyName;
         switch (pro.Name)
         {
-            // Each instrument instantiates a new panel on every enter and slides it into view over
-            // one second.
+            // Each instrument instantiates a new panel on every enter, destroying the one from its
+            // last enter, and slides it into view over one second.
             case "Scope":
                 GameObject s = Resources.Load("View/GameScene/ScopeView") as GameObject;
+                Destroy(sco);
                 sco = Instantiate(s);
                 sco.transform.DOLocalMove(new Vector3(4, 2.5f), 1);
                 break;
             case "Bpi":
                 GameObject bp = Resources.Load("View/GameScene/BpiView") as GameObject;
+                Destroy(bpi);
                 bpi = Instantiate(bp);
                 bpi.transform.DOLocalMove(new Vector3(5.7f, 1.5f), 1);
                 break;
             case "Electrocardiogram":
                 GameObject h = Resources.Load("View/GameScene/ElectrocardiogramView") as GameObject;
+                Destroy(xindian);
                 xindian = Instantiate(h);
                 xindian.transform.DOLocalMove(new Vector3(0f, 2.8f), 1);
                 break;
             case "Bbultrasonic":
                 GameObject tb = Resources.Load("View/GameScene/TbultrasonicView") as GameObject;
+                Destroy(tbu);
                 tbu = Instantiate(tb);
                 tbu.transform.DOLocalMove(new Vector3(0f, 1), 1);
                 // The ultrasound panel slides away by itself two seconds after appearing.
@@ -60,6 +64,7 @@ public class YiBiaoCtrl : MonoBehaviour
                 break;
             case "Thermometer":
                 GameObject th = Resources.Load("View/GameScene/ThermometerView") as GameObject;
+                Destroy(the);
                 the = Instantiate(th);
                 // Random.Range with ints excludes the top value, so the reading is 96 to 109 F.
                 the.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = UnityEngine.Random.Range(96, 110) + "F";
@@ -70,7 +75,7 @@ public class YiBiaoCtrl : MonoBehaviour
 
     void OnPropertyExit(object sender, EventArgs args)
     {
-        // Exit moves the panel off screen to y or x 15 rather than destroying it.
+        // Exit moves the panel off screen to y or x 15; the instrument's next enter destroys it.
         switch (pro.Name)
         {
             case "Scope":

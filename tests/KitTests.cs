@@ -37,6 +37,7 @@ public class KitTests
         int frames = 0;
         while (c.State == CharacterState.BeatUp && frames++ < 300)
         {
+            if (frames == 5) Assert.False(c.GetComponent<BlastUpMovement>().LosingControl()); // refused mid-air: no relaunch
             PlayerLoop.Step();
             top = Mathf.Max(top, c.transform.position.y);
         }

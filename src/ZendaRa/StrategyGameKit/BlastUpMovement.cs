@@ -122,12 +122,11 @@ namespace ZendaRa.StrategyGameKit
         }
 
         /// <summary>
-        /// Clearing jumpStart lets the next knock-up recompute its launch. Returning false reports
-        /// that control is not released.
+        /// Returning false reports that control is not released, so jumpStart is kept and the
+        /// flight goes on; GainingControl clears it for the next knock-up.
         /// </summary>
         public override bool LosingControl()
         {
-            jumpStart = false;
             return false;
         }
 

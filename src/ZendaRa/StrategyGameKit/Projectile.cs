@@ -289,6 +289,10 @@ namespace ZendaRa.StrategyGameKit
 
         protected virtual IEnumerator LauchDamageBox(string[] damageBoxArray, Character target = null)
         {
+            // Shooter and data are taken at launch, since a delayed box may fire after the shot is
+            // pooled and handed to another shooter.
+            Character character = this.character;
+            ProjectileData projectileData = this.projectileData;
             for (int i = 0; i < damageBoxArray.Length; i++)
             {
                 string damageBoxId = damageBoxArray[i];
