@@ -8,8 +8,3 @@ namespace Com.Google.Android.Gms.Common.Api
 
     public class GoogleApiClient { }
 }
-
-namespace Com.Google.Android.Gms.Games.Stats
-{
-    public class Stats_LoadPlayerStatsResultObject { }
-}

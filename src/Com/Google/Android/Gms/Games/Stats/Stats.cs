@@ -7,6 +7,6 @@ namespace Com.Google.Android.Gms.Games.Stats
         /// <summary>
         /// Setting forceReload to true skips the cached stats.
         /// </summary>
-        PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient apiClient, bool forceReload);
+        PendingResult<Stats_LoadPlayerStatsResult> loadPlayerStats(GoogleApiClient apiClient, bool forceReload);
     }
 }
