@@ -23,7 +23,7 @@ public class ArrowAnimation : MonoBehaviour
     {
         // Each finished tween starts the opposite one, so the loop never stops on its own.
         Tween tween = transform.DOLocalMove(new Vector3(initPositon.x - 10, initPositon.y + 10, 0), 1);
-        tween.OnComplete<Tween>(() =>
+        tween.OnComplete(() =>
         {
             MoveDown();
         });
@@ -32,7 +32,7 @@ public class ArrowAnimation : MonoBehaviour
     void MoveDown()
     {
         Tween tween = transform.DOLocalMove(new Vector3(initPositon.x + 10, initPositon.y - 10, 0), 1);
-        tween.OnComplete<Tween>(() =>
+        tween.OnComplete(() =>
         {
             MoveUp();
         });

@@ -33,7 +33,7 @@ namespace ZendaRa.StrategyGameKit
         {
             //必须写在资源路径下，才能正确的读到
             GameObject weaponPrefab = Resources.Load("Prefab/Weapon/deathWeapon") as GameObject;
-            GameObject deathWeapon = (GameObject)Instantiate(weaponPrefab);
+            GameObject deathWeapon = Instantiate(weaponPrefab);
             // Depends on this exact child path under the skeleton, and Find returns null if the
             // hierarchy changes.
             deathWeapon.transform.position = this.transform.Find("skeleton/collider/shenzi").position;

@@ -155,7 +155,7 @@ namespace ZendaRa.StrategyGameKit
                 return;
             }
 
-            int hitMax = default(int);
+            int hitMax = 0;
             switch (projectileData.boxType)
             {
                 case BoxType.Square:
