@@ -157,10 +157,10 @@ public class GameSceneManager : MonoBehaviour {
         GameObject characterGameObject = GameObject.Instantiate(characterPrefab);
         characterGameObject.GetComponent<MeshRenderer>().sortingOrder = 5;
         characterGameObject.transform.SetParent(branchStageParentPoint.transform.Find("Point"));
-        GameCharacter gaem = characterGameObject.GetComponent<GameCharacter>();
+        GameCharacter branchCharacter = characterGameObject.GetComponent<GameCharacter>();
         // The branch character replaces the main character in dataUnion until
         // DeleteBrancheStageObject puts mainStagecharacter back.
-        GameData.Instance.dataUnion.mainCharacter = gaem;
+        GameData.Instance.dataUnion.mainCharacter = branchCharacter;
 
         // load branch stage Properties
         float propertyWidth = branchTrapLength / stageData.properties.Length;

@@ -21,7 +21,7 @@ public class SmallButtonManager : PoolObject
     {
         buttonIndex = number;
         // Loads the same four textures five times, so each list holds five identical entries;
-        // ClickBigChange indexes them by buttonIndex, so that must stay below 5.
+        // ClickSmallChange indexes them by buttonIndex, so that must stay below 5.
         for (int i = 0; i < 5; i++)
         {
             // Texture names are "xiaohaiyifu" + (index + 1) + "_" + part; index 0 loads
@@ -38,7 +38,7 @@ public class SmallButtonManager : PoolObject
 
         GetComponent<Button>().onClick.AddListener(() =>
         {
-            ClickBigChange();
+            ClickSmallChange();
         });
         // Requires an object named "huanzhuang" with a SkeletonAnimation in the scene when Init
         // runs.
@@ -46,7 +46,7 @@ public class SmallButtonManager : PoolObject
 
     }
 
-    void ClickBigChange()
+    void ClickSmallChange()
     {
         // Each part texture is applied to the slots it belongs to; slots that are missing or of
         // another attachment type are skipped by SkinChanger.

@@ -60,7 +60,7 @@ public class YiBiaoCtrl : MonoBehaviour
                 tbu = Instantiate(tb);
                 tbu.transform.DOLocalMove(new Vector3(0f, 1), 1);
                 // The ultrasound panel slides away by itself two seconds after appearing.
-                StartCoroutine("BpiExit");
+                StartCoroutine("UltrasonicExit");
                 break;
             case "Thermometer":
                 GameObject th = Resources.Load("View/GameScene/ThermometerView") as GameObject;
@@ -123,7 +123,7 @@ public class YiBiaoCtrl : MonoBehaviour
         }
     }
 
-    IEnumerator BpiExit()
+    IEnumerator UltrasonicExit()
     {
         yield return new WaitForSeconds(2f);
         tbu.transform.DOLocalMove(new Vector3(5.7f, 15), 1);

@@ -88,7 +88,7 @@ namespace ZendaRa.StrategyGameKit
                     float fixedVelocity = Mathf.Sqrt(-2.0f * (expectedJumpPeak - character.transform.position.y) * character.Gravity);
                     // A floor of 0.001 units of travel per frame, so the approach to the peak
                     // cannot stall as the remaining height shrinks toward zero.
-                    if (fixedVelocity * TimeManager.FrameTime < 0.001f) // Set to some value that stops it from running() into the ground before shet's t to 0
+                    if (fixedVelocity * TimeManager.FrameTime < 0.001f)
                     {
                         fixedVelocity = 0.001f / TimeManager.FrameTime;
                     }
