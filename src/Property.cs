@@ -309,7 +309,7 @@ public class Property : Trigger
         isInTriggerArea = true;
         linkageObject = collision.gameObject;
         HideObject.transform.localScale = Vector3.zero;
-        var tween = transform.DOMove(collision.transform.position, 0.2f);
+        transform.DOMove(collision.transform.position, 0.2f);
         transform.SetParent(collision.transform);
         // The larger collider makes the item easier to tap once it sits on the character.
         GetComponent<BoxCollider2D>().size = new Vector2(3, 3);
